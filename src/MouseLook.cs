@@ -30,8 +30,8 @@ public class MouseLook : MonoBehaviour
 
     public virtual void Update()
     {
-        // The camera only turns while the cursor is unlocked.
-        if (Screen.lockCursor)
+        // The camera only turns while the game is played, with the cursor locked.
+        if (!Screen.lockCursor)
             return;
 
         rotationX += Input.GetAxis("Mouse X") * sensiX;
