@@ -41,14 +41,16 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        // The angles of Euler back, each in 0..360.
+        // The angles of Euler back, each in 0..360; at a pole of x, z is 0 and y takes the turn.
         public Vector3 eulerAngles
         {
             get
             {
-                float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                return new Vector3(Wrap(Math.Asin(Math.Clamp(-m12, -1, 1))), Wrap(Math.Atan2(m02, m22)), Wrap(Math.Atan2(m10, m11)));
+                double X = x, Y = y, Z = z, W = w, m12 = 2 * (Y * Z - W * X);
+                if (Math.Abs(m12) > 0.999999)
+                    return new Vector3(Wrap(-Math.Sign(m12) * Math.PI / 2), Wrap(Math.Atan2(-2 * (X * Z - W * Y), 1 - 2 * (Y * Y + Z * Z))), 0);
+                return new Vector3(Wrap(Math.Asin(-m12)), Wrap(Math.Atan2(2 * (X * Z + W * Y), 1 - 2 * (X * X + Y * Y))),
+                    Wrap(Math.Atan2(2 * (X * Y + W * Z), 1 - 2 * (X * X + Z * Z))));
             }
         }
 
