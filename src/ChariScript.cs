@@ -8,6 +8,7 @@ public class ChariScript : MonoBehaviour
     public float steeringMax, steeringMin;
     public float maxVelocity;
     private float steeringDR;
+    private bool accelPressed;
     public ChariScript()
     {
         accel = 1500;
@@ -35,6 +36,7 @@ public class ChariScript : MonoBehaviour
     public virtual void Update()
     {
         if (Input.GetKeyDown("r")) Reset();
+        if (Input.GetKeyDown("w")) accelPressed = true;
     }
 
     public virtual void FixedUpdate () 
@@ -52,12 +54,14 @@ public class ChariScript : MonoBehaviour
         float forwardVelocity = transform.InverseTransformDirection(rigidbody.velocity).z;
 
 
-        // GetKeyDown is true only in the frame the key goes down, so each press of "w" restarts
-        // the decaying torque, and only while under maxVelocity.
-        if (Input.GetKeyDown ("w") && forwardVelocity < maxVelocity)
+        // GetKeyDown is true only in the frame the key goes down, so Update keeps each press of "w"
+        // for the next physics step, which restarts the decaying torque, and only while under
+        // maxVelocity.
+        if (accelPressed && forwardVelocity < maxVelocity)
         {
             transform.Find("RearWheelCollider").GetComponent<WheelCollider>().motorTorque = accel;
         }
+        accelPressed = false;
 
         if (Input.GetKey ("s"))
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,8 @@ public class JobTests
     public void PedalBrakeAndSteer()
     {
         Scene s = new Scene();
+        // Update keeps the press for the next physics step.
+        s.Frame("w");
         s.Frame("w");
         Assert.Equal(1500, s.rear.motorTorque);
         Near(new Vector3(0, -3000, 0), s.chari.rigidbody.force);
@@ -27,8 +30,15 @@ public class JobTests
         Assert.Equal(666.67, s.rear.motorTorque, 2);
         s.Frame("speed=100");
         s.Frame("w,s");
-        Assert.Equal(666.67 / 1.5 / 1.5, s.rear.motorTorque, 2);
+        s.Frame("s");
+        Assert.Equal(666.67 / 1.5 / 1.5 / 1.5, s.rear.motorTorque, 2);
         Assert.Equal(2000, s.rear.brakeTorque);
+        // A press in a frame with no physics step is not missed.
+        s.Frame("speed=0");
+        Input.SetFrame(new[] { "w" }, new Dictionary<string, float>());
+        s.chari.Update();
+        s.Frame("w");
+        Assert.Equal(1500, s.rear.motorTorque);
         s.Frame("Horizontal=1,speed=25");
         Assert.Equal(20, s.front.steerAngle, 2);
         s.Frame("Horizontal=1,speed=100");
