@@ -169,10 +169,8 @@ public class ChariScript : MonoBehaviour
 
     public virtual void Reset()
     {
-        // Only the y component of the quaternion is copied, not a yaw angle, so this keeps roughly
-        // the heading while clearing roll and pitch.
-        Quaternion rotation = Quaternion.identity;
-        rotation.y = transform.rotation.y;
+        // The heading (the yaw angle) is kept while roll and pitch are cleared.
+        Quaternion rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
         transform.rotation = rotation;
 
         rigidbody.velocity = Vector3.zero;

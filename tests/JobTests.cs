@@ -74,11 +74,9 @@ public class JobTests
     {
         Scene s = new Scene();
         s.chari.transform.rotation = Quaternion.Euler(30, 50, 20);
-        float y = s.chari.transform.rotation.y;
         s.Frame("speed=20");
         s.Frame("r");
-        Quaternion rotation = s.chari.transform.rotation;
-        Assert.Equal(new Quaternion(0, y, 0, 1), rotation);
+        Near(new Vector3(0, 50, 0), s.chari.transform.rotation.eulerAngles);
         Near(Vector3.zero, s.chari.rigidbody.velocity);
         Near(new Vector3(0, 10, 0), s.chari.transform.position);
     }
