@@ -51,8 +51,8 @@ namespace UnityEngine
                 if (sphere == null) continue;
                 Vector3 toCentre = sphere.transform.position - origin;
                 float along = toCentre.x * d.x + toCentre.y * d.y + toCentre.z * d.z;
-                float r2 = sphere.radius * sphere.radius, off2 = toCentre.magnitude * toCentre.magnitude - along * along;
-                if (toCentre.magnitude <= sphere.radius || off2 > r2) continue;
+                float distance = toCentre.magnitude, r2 = sphere.radius * sphere.radius, off2 = distance * distance - along * along;
+                if (distance <= sphere.radius || off2 > r2) continue;
                 float hit = along - (float)Math.Sqrt(r2 - off2);
                 if (hit >= 0 && hit <= maxDistance) return true;
             }
