@@ -22,7 +22,7 @@ public class ChariScript : MonoBehaviour
 
     public virtual void Start()
     {
-        Vector3 v = transform.Find("CenterOfMass").transform.localPosition;
+        Vector3 v = transform.Find("CenterOfMass").localPosition;
 
         rigidbody.centerOfMass = v;
 
@@ -88,25 +88,25 @@ public class ChariScript : MonoBehaviour
 
     public virtual void Animate()
     {
-        Transform superbicycle = transform.Find("Chari").transform.Find("superbicycle").transform;
+        Transform superbicycle = transform.Find("Chari").Find("superbicycle");
         float steerAngle = transform.Find("FrontWheelCollider").GetComponent<WheelCollider>().steerAngle;
 
 
-        superbicycle.transform.Find("FrontWheel").transform.localEulerAngles = 
+        superbicycle.Find("FrontWheel").localEulerAngles = 
                 (new Vector3 (0, steerAngle, 0));
-        superbicycle.transform.Find("handle").transform.localEulerAngles = 
+        superbicycle.Find("handle").localEulerAngles = 
                 (new Vector3 (270, steerAngle, 0));
 
         // The model leans into the turn by half the steer angle; 180 on Y faces the mesh forward.
-        superbicycle.transform.localEulerAngles = (new Vector3 (0, 180, -steerAngle / 2));
+        superbicycle.localEulerAngles = (new Vector3 (0, 180, -steerAngle / 2));
 
 
         float rpm = transform.Find("FrontWheelCollider").GetComponent<WheelCollider>().rpm;
 
         // The rpm value is applied as degrees per step, a visual spin only, not a true wheel
         // rotation.
-        superbicycle.transform.Find("FrontWheel").transform.Rotate(rpm, 0, 0);
-        superbicycle.transform.Find("RearWheel").transform.Rotate(rpm, 0, 0);
+        superbicycle.Find("FrontWheel").Rotate(rpm, 0, 0);
+        superbicycle.Find("RearWheel").Rotate(rpm, 0, 0);
     }
 
 
@@ -126,9 +126,9 @@ public class ChariScript : MonoBehaviour
     public virtual void SetSuspension ()
     {
         float distance = 0.1f;
-        int spring = (int)100;
-        int damper = (int)100;
-        int targetPosition = (int)1;
+        int spring = 100;
+        int damper = 100;
+        int targetPosition = 1;
 
 
         WheelCollider wheelCollider = transform.Find("FrontWheelCollider").GetComponent<WheelCollider>();

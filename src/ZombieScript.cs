@@ -73,7 +73,7 @@ public class ZombieScript : MonoBehaviour
             float amountToMove = Mathf.Deg2Rad * speedWave;
             Vector3 force = Vector3.forward;
 
-            rigidbody.AddRelativeForce(force * (float)Mathf.Abs(Mathf.Sin (amountToMove)) * speed);
+            rigidbody.AddRelativeForce(force * Mathf.Abs(Mathf.Sin (amountToMove)) * speed);
 
 
             angleWave++;
@@ -90,7 +90,7 @@ public class ZombieScript : MonoBehaviour
             // A signed angle from -180 to 180; negating it turns the zombie toward the player.
             var angle = Mathf.DeltaAngle(wantedAngle, currentAngle);
 
-            rigidbody.AddRelativeTorque(Vector3.up * (float)Mathf.Abs(Mathf.Cos(amountToMove)) * anglerSpeed * -angle);
+            rigidbody.AddRelativeTorque(Vector3.up * Mathf.Abs(Mathf.Cos(amountToMove)) * anglerSpeed * -angle);
 
             isGrounded = false;
         }
