@@ -22,9 +22,7 @@ public class ChariScript : MonoBehaviour
 
     public virtual void Start()
     {
-        Vector3 v = transform.Find("CenterOfMass").localPosition;
-
-        rigidbody.centerOfMass = v;
+        rigidbody.centerOfMass = transform.Find("CenterOfMass").localPosition;
 
         SetSuspension();
 
@@ -170,8 +168,7 @@ public class ChariScript : MonoBehaviour
     public virtual void Reset()
     {
         // The heading (the yaw angle) is kept while roll and pitch are cleared.
-        Quaternion rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0);
 
         rigidbody.velocity = Vector3.zero;
         rigidbody.angularVelocity = Vector3.zero;

@@ -71,9 +71,8 @@ public class ZombieScript : MonoBehaviour
                 speedWave = 0;
 
             float amountToMove = Mathf.Deg2Rad * speedWave;
-            Vector3 force = Vector3.forward;
 
-            rigidbody.AddRelativeForce(force * Mathf.Abs(Mathf.Sin (amountToMove)) * speed);
+            rigidbody.AddRelativeForce(Vector3.forward * Mathf.Abs(Mathf.Sin (amountToMove)) * speed);
 
 
             angleWave++;
