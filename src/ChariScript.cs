@@ -79,7 +79,7 @@ public class ChariScript : MonoBehaviour
 
 
         // Extra downward force on top of Unity gravity keeps the bike pressed onto its wheels.
-        rigidbody.AddForce(new Vector3(0, -1, 0) * gravity);
+        rigidbody.AddForce(Vector3.down * gravity);
 
         Animate();
     }

@@ -53,7 +53,7 @@ public class ZombieScript : MonoBehaviour
         // isGrounded is set by OnCollisionStay and cleared after each grounded step, so contact
         // must repeat for the zombie to keep walking.
         if (isGrounded == false)
-            rigidbody.AddForce(new Vector3(0, -1, 0) * gravity);
+            rigidbody.AddForce(Vector3.down * gravity);
 
         else
         {
