@@ -110,10 +110,10 @@ public class ChariScript : MonoBehaviour
 
     public virtual void TiltControll ()
     {
-        Vector3 eulerAngleVelocity = rigidbody.rotation.eulerAngles;
-        eulerAngleVelocity.z = 0;
+        Vector3 eulerAngles = rigidbody.rotation.eulerAngles;
+        eulerAngles.z = 0;
         
-        rigidbody.MoveRotation(Quaternion.Euler (eulerAngleVelocity));
+        rigidbody.MoveRotation(Quaternion.Euler (eulerAngles));
 
     }
 
